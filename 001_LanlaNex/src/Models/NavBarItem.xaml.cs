@@ -1,0 +1,33 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LanlaNex.Models
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public class NavBarItem
+    {
+        /// <summary>
+        /// Attached property that holds a link string on any bindable object. Objects with nothing
+        /// set read back null.
+        /// </summary>
+        public static readonly BindableProperty URLProperty =
+            BindableProperty.Create(
+                propertyName: "URL",
+                returnType: typeof(string),
+                declaringType: typeof(NavBarItem),
+                defaultValue: null);
+
+        /// <summary>
+        /// Returns null when no link has been attached to the object.
+        /// </summary>
+        public static string GetURL(BindableObject bindableObject)
+        {
+            return (string)bindableObject.GetValue(URLProperty);
+        }
+
+        public static void SetTag(BindableObject bindableObject, string value)
+        {
+            bindableObject.SetValue(URLProperty, value);
+        }
+    }
+}

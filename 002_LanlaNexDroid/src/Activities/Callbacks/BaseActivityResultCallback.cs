@@ -1,0 +1,34 @@
+using Android.Content;
+using AndroidX.Activity.Result;
+using LanlaNex.Droid.Notifications;
+using LanlaNex.Settings;
+
+namespace LanlaNex.Droid.Activities.Callbacks
+{
+    public class BaseActivityResultCallback : Java.Lang.Object, IActivityResultCallback
+    {
+        private readonly Context context;
+
+        public BaseActivityResultCallback(Context context)
+        {
+            this.context = context;
+        }
+
+        /// <summary>
+        /// p0 is the boolean result of the permission request; pushes stay on only if both the
+        /// system grant and the in-app checkbox preference are true.
+        /// </summary>
+        public void OnActivityResult(Java.Lang.Object p0)
+        {
+            var result = (bool)p0;
+            if (result && NotificationCheckBoxPreference.Get())
+            {
+                new FirebasePushNotifications(context).Enable();
+            }
+            else
+            {
+                new FirebasePushNotifications(context).Disable();
+            }
+        }
+    }
+}
