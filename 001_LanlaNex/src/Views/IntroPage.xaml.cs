@@ -53,7 +53,7 @@ namespace LanlaNex.Views
             // The flag is cleared before navigating so neither Skip nor Done can bring the intro
             // back on a later launch.
             IntroPagePreference.SetShowIntroPage(false);
-            Navigation.PushAsync(new IndexPage(checkConnection: true, loadingSyncProgress: true));
+            Navigation.PushAsync(new IndexPage(redirectToLoginPage: true, setLanguageToDeviceLanguage: true));
         }
 
         private void AdjustMargins()
