@@ -27,7 +27,7 @@ namespace LanlaNex.Droid.Activities
                   Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable })]
     [IntentFilter(new[] { Intent.ActionView },
                   DataScheme = "https",
-                  DataHosts = new[] { "shop.example", "*.shop.example" },
+                  DataHosts = new[] { "sample-shop.example", "*.sample-shop.example" },
                   DataPathPrefix = "/app",
                   AutoVerify = true,
                   Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable })]
@@ -36,6 +36,7 @@ namespace LanlaNex.Droid.Activities
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            LoadApplication(new App());
 
             // Asks only while the stored preference is false, then stores what the system actually
             // reports.

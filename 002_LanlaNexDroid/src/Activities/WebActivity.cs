@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Runtime;
 using Android.Webkit;
 using AndroidX.Core.App;
-using LanlaNex.CustomRenderers;
 using LanlaNex.Droid.Web.WebClients;
 using Xamarin.Essentials;
 
@@ -85,7 +84,7 @@ namespace LanlaNex.Droid.Activities
         private void GoBackToApp()
         {
             // Send back original destination url
-            Xamarin.Forms.MessagingCenter.Send<App, object>((App)Xamarin.Forms.Application.Current, "ReturnURL", Xamarin.Forms.Application.Current.Resources["RootUrl"]);
+            Xamarin.Forms.MessagingCenter.Send<App, string>((App)Xamarin.Forms.Application.Current, "ReturnURL", Xamarin.Forms.Application.Current.Resources["RootUrl"].ToString());
 
             // Finish web page
             Finish();

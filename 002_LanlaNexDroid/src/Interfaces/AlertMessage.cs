@@ -4,6 +4,8 @@ using Xamarin.Essentials;
 using Android.OS;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(LanlaNex.Droid.Interfaces.AlertMessage))]
+
 namespace LanlaNex.Droid.Interfaces
 {
     public class AlertMessage : IAlertMessage

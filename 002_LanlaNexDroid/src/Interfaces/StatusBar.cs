@@ -2,6 +2,8 @@ using Android.App;
 using Android.Content;
 using LanlaNex.PlatformInterfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(LanlaNex.Droid.Interfaces.StatusBar))]
+
 namespace LanlaNex.Droid.Interfaces
 {
     public class StatusBar : IStatusBar

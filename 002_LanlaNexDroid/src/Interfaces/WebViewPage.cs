@@ -3,6 +3,8 @@ using LanlaNex.Droid.Activities;
 using LanlaNex.PlatformInterfaces;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(LanlaNex.Droid.Interfaces.WebViewPage))]
+
 namespace LanlaNex.Droid.Interfaces
 {
     public class WebViewPage : IWebViewPage

@@ -1,14 +1,14 @@
 using System;
 using Android.App;
-using Android.Gms.Extensions;
 using Android.Graphics;
 using AndroidX.Core.App;
 using AndroidX.Work;
 using Java.Lang;
 using LanlaNex.Droid.Activities;
 using LanlaNex.PlatformInterfaces;
-using LanlaNex.Services;
 using Xamarin.Essentials;
+
+[assembly: Xamarin.Forms.Dependency(typeof(LanlaNex.Droid.Notifications.Local.LocalNotificationManager))]
 
 namespace LanlaNex.Droid.Notifications.Local
 {

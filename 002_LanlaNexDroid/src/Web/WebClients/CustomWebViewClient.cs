@@ -1,8 +1,6 @@
 using Android.App;
 using Android.Webkit;
-using System.Diagnostics;
 using LanlaNex;
-using Xamarin.Forms;
 
 namespace LanlaNex.Droid.Web.WebClients
 {
