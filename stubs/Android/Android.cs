@@ -150,7 +150,6 @@ namespace Android.Content
         public Net.Uri Data { get; }
         /// <summary>The activity class the intent names, or null to resolve it by intent filters.</summary>
         public Type Component { get; }
-        public ActivityFlags Flags { get; private set; }
         public Bundle Extras { get; private set; }
 
         public Intent PutExtra(string name, string value)
@@ -159,11 +158,8 @@ namespace Android.Content
             return this;
         }
 
-        public Intent AddFlags(ActivityFlags flags)
-        {
-            Flags |= flags;
-            return this;
-        }
+        /// <summary>The phone starts every activity the same way, so flags change nothing.</summary>
+        public Intent AddFlags(ActivityFlags flags) => this;
     }
 }
 

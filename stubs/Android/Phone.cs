@@ -23,7 +23,7 @@ namespace Android
         public static Assembly App { get; private set; }
         public static string DataFolder => Directory.CreateDirectory(Environment.GetEnvironmentVariable("DEVICE_DATA") ?? Path.Combine(Path.GetTempPath(), "lanlanex-device")).FullName;
         public static DateTime Now => DateTime.Now + Elapsed;
-        public static TimeSpan Elapsed { get; private set; }
+        private static TimeSpan Elapsed { get; set; }
         public static List<Activity> Activities { get; } = new List<Activity>();
         public static Activity Top => Activities.LastOrDefault();
         /// <summary>Toasts and device log lines not yet shown on the screen.</summary>
