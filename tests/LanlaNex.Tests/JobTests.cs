@@ -62,9 +62,11 @@ namespace LanlaNex.Tests
             Assert.DoesNotContain("absoluteLayout (gradient)", screens[3]);
             Assert.Contains("backButton", screens[4]);
 
-            var next = phone.Launch("open https://partner.example/pay");
+            var next = phone.Launch("open https://partner.example/pay;open https://sample-shop.example/fr/tours/1;open https://partner.example/pay?return=https://sample-shop.example/");
             Assert.Contains("web view: https://sample-shop.example/fr/activities/", next[0]);
             Assert.DoesNotContain("navBar", next[1]);
+            Assert.Contains("navBar", next[2]);
+            Assert.Contains("web view: https://sample-shop.example/activities/", phone.Launch()[0]);
         }
 
         [Fact]
@@ -179,7 +181,7 @@ namespace LanlaNex.Tests
         [Fact]
         public void ScannerPagesNeedTheCameraAndReturnToTheApp()
         {
-            var screens = phone.Launch("deny;tap skipButton;open https://sample-shop.example/en/scanner;deny;tap OK;open https://sample-shop.example/en/scanner;allow;open https://sample-shop.example/en/tickets/");
+            var screens = phone.Launch("deny;tap skipButton;open https://sample-shop.example/en/scanner;deny;tap OK;open https://sample-shop.example/en/scanner;allow;open https://sample-shop.example/en/tickets/;open https://sample-shop.example/en/scanner/7");
             Assert.Contains("WebActivity", screens[3]);
             Assert.Contains("prompt: allow android.permission.CAMERA?", screens[3]);
             Assert.Contains("dialog: Camera access", screens[4]);
@@ -188,6 +190,7 @@ namespace LanlaNex.Tests
             Assert.Contains("web view: https://sample-shop.example/en/scanner", screens[7]);
             Assert.Contains("camera for https://sample-shop.example/: granted", screens[7]);
             Assert.Contains("web view: https://sample-shop.example/en/tickets/", screens[8]);
+            Assert.Contains("WebActivity", screens[9]);
         }
 
         [Fact]

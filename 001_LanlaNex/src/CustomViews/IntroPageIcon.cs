@@ -14,6 +14,7 @@ namespace LanlaNex.CustomViews
         public IntroPageIcon(string fileName, int height)
         {
             HeightRequest = height;       
+            Source = SvgImageSource.FromResource("LanlaNex.Resources.IntroPage." + fileName);
             ChangeColors();
         }
 

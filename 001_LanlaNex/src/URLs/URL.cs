@@ -39,9 +39,8 @@ namespace LanlaNex.URLs
         /// <returns></returns>
         public static string GetBaseURL(string url)
         {
-            // A plain substring test, so any URL merely containing the text counts as the site and
-            // is parsed; other links fall back to the remembered base.
-            if (!url.Contains("sample-shop"))
+            // Only the site's own hosts are parsed; other links fall back to the remembered base.
+            if (IsRedirect(url))
             {
                 return lastKnownBaseURL;
             }

@@ -240,7 +240,7 @@ namespace LanlaNex.Views
             var decodedURL = new Uri(url);
             // Scanner pages are opened in a separate native page rather than the embedded web
             // view. Redirect URLs are left alone even when they contain a scanner segment.
-            if (!LanlaNex.URLs.URL.IsRedirect(url) && decodedURL.Segments.Contains("scanner"))
+            if (!LanlaNex.URLs.URL.IsRedirect(url) && decodedURL.Segments.Any(s => s.TrimEnd('/') == "scanner"))
             {
                 // The Navigating event argument differs per platform (the plugin's
                 // DecisionHandlerDelegate or Forms' WebNavigatingEventArgs), so Cancel is set
@@ -367,6 +367,7 @@ namespace LanlaNex.Views
 
             topBar.IsVisible = true;
             topBar.ToggleBackButton(true);
+            navBar.IsVisible = true;
 
             if (decodedURL.Segments.Any(s => s.Contains("activities")))
             {
@@ -407,8 +408,7 @@ namespace LanlaNex.Views
                 topBar.IsVisible = false;
             }
 
-            // The bottom navigation is hidden on redirect pages. Nothing here makes it visible
-            // again.
+            // The bottom navigation is hidden on redirect pages and shown again on the site.
             if (URL.IsRedirect(url))
             {
                 navBar.IsVisible = false;
@@ -471,6 +471,8 @@ namespace LanlaNex.Views
             };
 
             var devicelanguage = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+            // Danish is "da" on the device and "dk" on the site.
+            if (devicelanguage == "da") devicelanguage = "dk";
 
             if (!languages.Contains(devicelanguage))
             {
