@@ -1,4 +1,4 @@
-// Stand-ins for Plugin.Messaging (the phone dialer) and Plugin.LatestVersionStore (the app
+// Stand-ins for Plugin.Messaging (the phone dialer) and Plugin.LatestVersion (the app
 // store's version check), which no registry serves: the phone's log shows the call and the store.
 using System;
 using System.Threading.Tasks;
@@ -23,7 +23,7 @@ namespace Plugin.Messaging
     }
 }
 
-namespace Plugin.LatestVersionStore
+namespace Plugin.LatestVersion
 {
     public class LatestVersion
     {

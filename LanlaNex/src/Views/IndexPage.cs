@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Plugin.HybridWebView.Shared;
-using Plugin.LatestVersionStore;
+using Plugin.LatestVersion;
 using LanlaNex.Notifications.Local;
 using LanlaNex.PlatformInterfaces;
 using LanlaNex.Phone;
