@@ -43,33 +43,33 @@ namespace LanlaNex.ViewModels
                  {
                      Title = "Discover destinations in 13+ countries",
                      Description = "Find the best experiences, attractions and events in the area",
-                     ImagePath = rootPath + "globe.svg",
+                     ImageSource = rootPath + "globe.svg",
 
                  },
                  new IntroItemModel
                  {
                      Title = "Search your Holiday Resort",
                      Description="Insert your holiday resort and find out what's being offered",
-                     ImagePath = rootPath + "resort.svg",
+                     ImageSource = rootPath + "resort.svg",
                  },
                 new IntroItemModel
                 {
                     Title = "Find and Book Local Activities",
                     Description = "Find the best deals for your activities and receive tickets instantly",
-                    ImagePath = rootPath + "tickets.svg"
+                    ImageSource = rootPath + "tickets.svg"
                 },
                  new IntroItemModel
                  {
                      Title = "Events and your Resort Activities",
                      Description = "Discover local markets, events, animation programs and festivities nearby",
-                     ImagePath = rootPath + "events.svg"
+                     ImageSource = rootPath + "events.svg"
 
                  },
                   new IntroItemModel
                   {
                       Title = "Airport Transfers & Car hire",
                       Description = "Book your rental car at the best price or find a transfer to your destination",
-                      ImagePath = rootPath + "rental.svg"
+                      ImageSource = rootPath + "rental.svg"
 
                   },
 

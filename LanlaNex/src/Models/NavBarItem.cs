@@ -1,10 +1,8 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace LanlaNex.Models
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public class MenuItem
+    public class NavBarItem
     {
         /// <summary>
         /// Attached property that holds a link string on any bindable object. Objects with nothing
@@ -14,7 +12,7 @@ namespace LanlaNex.Models
             BindableProperty.Create(
                 propertyName: "URL",
                 returnType: typeof(string),
-                declaringType: typeof(MenuItem),
+                declaringType: typeof(NavBarItem),
                 defaultValue: null);
 
         /// <summary>
@@ -25,7 +23,7 @@ namespace LanlaNex.Models
             return (string)bindableObject.GetValue(URLProperty);
         }
 
-        public static void SetTag(BindableObject bindableObject, string value)
+        public static void SetURL(BindableObject bindableObject, string value)
         {
             bindableObject.SetValue(URLProperty, value);
         }
