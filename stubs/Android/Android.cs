@@ -34,7 +34,7 @@ namespace Android.Runtime
 
 namespace Android.OS
 {
-    public enum BuildVersionCodes { O = 26, Tiramisu = 33 }
+    public enum BuildVersionCodes { O = 26, S = 31, Tiramisu = 33 }
 
     public static class Build
     {

@@ -1,5 +1,4 @@
 using Android.App;
-using Android.Content;
 using LanlaNex.PlatformInterfaces;
 
 [assembly: Xamarin.Forms.Dependency(typeof(LanlaNex.Droid.Interfaces.StatusBar))]
@@ -14,8 +13,8 @@ namespace LanlaNex.Droid.Interfaces
         /// </summary>
         public int GetHeight()
         {
-            var resourceId = ((Context)Activity).Resources.GetIdentifier("status_bar_height", "dimen", "android");
-            var result = ((Context)Activity).Resources.GetDimensionPixelSize(resourceId) / ((Context)Activity).Resources.DisplayMetrics.Density;
+            var resourceId = Activity.Resources.GetIdentifier("status_bar_height", "dimen", "android");
+            var result = Activity.Resources.GetDimensionPixelSize(resourceId) / Activity.Resources.DisplayMetrics.Density;
             return (int)System.Math.Round(result);
         }
     }

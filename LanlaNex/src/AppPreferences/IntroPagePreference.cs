@@ -22,7 +22,7 @@ namespace LanlaNex.AppPreferences
         /// <summary>
         /// Checks local preferences to see if the intro page should be shown to the user.
         /// </summary>
-        /// <returns><c>true</c>, if show intro page was shouldd, <c>false</c> otherwise.</returns>
+        /// <returns><c>true</c> if the intro page should be shown, <c>false</c> otherwise.</returns>
         public static bool ShouldShowIntroPage()
         {
             return Preferences.Get(showIntroPageKey, showIntroPageDefaultValue);

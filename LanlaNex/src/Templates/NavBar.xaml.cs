@@ -3,7 +3,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.HybridWebView.Shared;
-using static LanlaNex.CustomViews.NavItemIcon;
 using static LanlaNex.Models.NavBarItem;
 
 using LanlaNex.CustomViews;
@@ -136,7 +135,6 @@ namespace LanlaNex.Templates
         {
             settingsSvgImage.ChangeColor(navBarImageColor.ToHex());
 
-            StackLayout navItem4 = this.FindByName("navItem4") as StackLayout;
             // The right margin is 15 on Android and 25 elsewhere.
             navItem4.Children[0].Margin = new Thickness(0, 10, Device.RuntimePlatform == "Android" ? 15 : 25, 15);
 

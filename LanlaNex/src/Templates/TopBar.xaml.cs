@@ -49,7 +49,7 @@ namespace LanlaNex.Templates
             // child is the web view; if either is absent this throws.
             var webview = (Parent.FindByName("webViewParentStackLayout") as StackLayout).Children[0];
 
-            var hybridWebView = (webview as HybridWebViewControl);
+            var hybridWebView = webview as HybridWebViewControl;
             // The hybrid control is checked first; a match returns whether or not it could go
             // back, so the plain WebView check is never reached.
             if (hybridWebView != null)
@@ -61,7 +61,7 @@ namespace LanlaNex.Templates
                 return;
             }
 
-            var uiWebView = (webview as WebView);
+            var uiWebView = webview as WebView;
             if (uiWebView != null)
             {
                 if (uiWebView.CanGoBack)

@@ -15,8 +15,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using WebViewSource = Xamarin.Forms.WebViewSource;
-
 namespace LanlaNex.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -257,8 +255,6 @@ namespace LanlaNex.Views
             // The navigation-completed callback can report a null URL, and every step below would
             // throw on it.
             if (url is null) return;
-
-            LanlaNex.URLs.URL.IsRedirect(url);
 
             bool showBottomBar = new Uri(url).Segments.Any(s => s.Contains("menu")) || true;
             var settingsItemsStackLayout = topBar.FindByName("settingsItemsStackLayout") as StackLayout;

@@ -15,13 +15,13 @@ namespace LanlaNex.Droid.Activities.Callbacks
         }
 
         /// <summary>
-        /// p0 is the boolean result of the permission request; pushes stay on only if both the
+        /// result is the permission request's boolean answer; pushes stay on only if both the
         /// system grant and the in-app checkbox preference are true.
         /// </summary>
-        public void OnActivityResult(Java.Lang.Object p0)
+        public void OnActivityResult(Java.Lang.Object result)
         {
-            var result = (bool)p0;
-            if (result && NotificationCheckBoxPreference.Get())
+            var granted = (bool)result;
+            if (granted && NotificationCheckBoxPreference.Get())
             {
                 new FirebasePushNotifications(context).Enable();
             }

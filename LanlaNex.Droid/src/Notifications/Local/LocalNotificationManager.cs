@@ -91,7 +91,7 @@ namespace LanlaNex.Droid.Notifications.Local
             intent.PutExtra(MessageKey, message);
 
             // Android 12 (API 31) and later require an explicit mutability flag on PendingIntents.
-            var flags = ((int)Android.OS.Build.VERSION.SdkInt >= 31) ? PendingIntentFlags.Mutable | PendingIntentFlags.UpdateCurrent : PendingIntentFlags.UpdateCurrent;
+            var flags = (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.S) ? PendingIntentFlags.Mutable | PendingIntentFlags.UpdateCurrent : PendingIntentFlags.UpdateCurrent;
             PendingIntent pendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, pendingIntentId++, intent, flags);
 
             var notificationBuilder = new NotificationCompat.Builder(Android.App.Application.Context, channelId)
@@ -125,7 +125,7 @@ namespace LanlaNex.Droid.Notifications.Local
             notificationManager = (NotificationManager)Android.App.Application.Context.GetSystemService(Android.App.Application.NotificationService);
 
             // Channels exist only from Android 8 (API 26); older versions post without one.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.O)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
             {
                 var channelNameJava = new Java.Lang.String(channelName);
                 var channel = new NotificationChannel(channelId, channelNameJava, NotificationImportance.Default)

@@ -1,4 +1,3 @@
-using LanlaNex.Notifications.Local;
 using System;
 using System.Globalization;
 using Xamarin.Forms;
