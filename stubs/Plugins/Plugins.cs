@@ -25,7 +25,7 @@ namespace Plugin.Messaging
 
 namespace Plugin.LatestVersion
 {
-    public class LatestVersion
+    public class StoreVersionCheck
     {
         /// <summary>Compares the installed version with the one the store publishes (STORE_VERSION); unset, the store can't be reached.</summary>
         public Task<bool> IsUsingLatestVersion()
@@ -43,6 +43,6 @@ namespace Plugin.LatestVersion
 
     public static class CrossLatestVersion
     {
-        public static LatestVersion Current { get; } = new LatestVersion();
+        public static StoreVersionCheck Current { get; } = new StoreVersionCheck();
     }
 }
